@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CFX_AutoRotate : MonoBehaviour
+{
+    public Vector3 rotation;
+    public Space space = Space.Self;
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Scaled by deltaTime, so rotation is in degrees per second on each axis and does not
+        // depend on frame rate.
+        transform.Rotate(rotation * Time.deltaTime, space);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HighLighter : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
