@@ -95,9 +95,9 @@ public class AllItems : ScriptableObject
     {
         foundItems.Clear();
         CalculateRandomItemLevel(heroLevel);
-        // This loop only ends once an item is found; a slot with no items at or below the start
-        // level keeps it running.
-        while (foundItems.Count == 0)
+        // Steps down until an item is found, but not below level 0, so a slot with no items at or
+        // below the start level ends up in the "no ... Found" path below.
+        while (foundItems.Count == 0 && itemLeveltoPick >= 0)
         {
             GetItems(itemLeveltoPick, slot);
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Records when the level is won and checks whether objectToCheck has gone inactive.
+/// Once the level is won and objectToCheck has gone inactive, ends the game by animation, once.
 /// </summary>
 public class StoryEndGameIfGameObjectDisabled : MonoBehaviour
 {
@@ -18,6 +18,8 @@ public class StoryEndGameIfGameObjectDisabled : MonoBehaviour
     {
         if (gameFinished && !objectToCheck.activeInHierarchy)
         {
+            gameFinished = false;
+            LevelWinManager.instance.EndGameByAnimation();
         }
     }
 

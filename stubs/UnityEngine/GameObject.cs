@@ -1,0 +1,133 @@
+// Stand-in for the Unity engine: GameObject (components, activation, tags, hierarchy queries), plain working code so the game's scripts run on .NET.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool isAssetRoot;
+        internal bool active = true;
+        private readonly Transform ownTransform;
+
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            ownTransform = new Transform();
+            ownTransform.owner = this;
+            components.Add(ownTransform);
+            Host.gameObjects.Add(this);
+        }
+
+        public Transform transform { get { return ownTransform; } }
+
+        public GameObject gameObject { get { return this; } }
+
+        /// <summary>A prefab or another asset: outside the scene, gets no messages.</summary>
+        internal bool IsAsset
+        {
+            get
+            {
+                Transform t = ownTransform;
+                while (t.parentTransform != null) t = t.parentTransform;
+                return t.owner.isAssetRoot;
+            }
+        }
+
+        internal bool InScene { get { return !destroyed && !IsAsset; } }
+
+        public bool activeSelf { get { return active; } }
+
+        public bool activeInHierarchy
+        {
+            get { return active && (ownTransform.parentTransform == null || ownTransform.parentTransform.owner.activeInHierarchy); }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            List<GameObject> before = Host.LiveTree(this);
+            active = value;
+            Host.ActivationChanged(before, Host.LiveTree(this));
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent r in type.GetCustomAttributes<RequireComponent>(true))
+            {
+                foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                {
+                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                }
+            }
+            Component c = (Component)Activator.CreateInstance(type, true);
+            c.owner = this;
+            components.Add(c);
+            if (InScene && activeInHierarchy) Host.Awaken(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+
+        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            List<T> found = new List<T>();
+            CollectChildren(this, includeInactive, found);
+            return found.ToArray();
+        }
+
+        private static void CollectChildren<T>(GameObject go, bool includeInactive, List<T> found)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            found.AddRange(go.components.OfType<T>());
+            foreach (Transform child in go.transform.children.ToArray()) CollectChildren(child.owner, includeInactive, found);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = ownTransform; t != null; t = t.parentTransform)
+            {
+                if (!t.owner.activeInHierarchy) continue;
+                T found = t.owner.GetComponent<T>();
+                if (found != null) return found;
+            }
+            return default(T);
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Host.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
+        }
+
+        /// <summary>Calls the named method with one parameter (or none when arg is null and it takes none) on every script.</summary>
+        internal void SendToScripts(string method, object arg)
+        {
+            foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
+            {
+                if (mb.destroyed || !mb.awoken) continue;
+                Host.Call(mb, method, arg);
+            }
+        }
+    }
+}
