@@ -78,7 +78,7 @@ namespace UnityEngine
         {
             foreach (Animator a in withPending.ToArray())
             {
-                if (!a) { withPending.Remove(a); continue; }
+                if (!a || !a.gameObject) { withPending.Remove(a); continue; }
                 // A disabled or deactivated animator stops its clip, so its events never come.
                 if (!a.enabled || !a.gameObject.activeInHierarchy) { a.pending.Clear(); withPending.Remove(a); continue; }
                 List<string> due = new List<string>();

@@ -64,7 +64,11 @@ namespace UnityEngine
 
         private static void Clear()
         {
-            foreach (GameObject go in gameObjects) go.destroyed = true;
+            foreach (GameObject go in gameObjects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             gameObjects.Clear();
             assets.Clear();
             pendingDestroy.Clear();

@@ -12,7 +12,12 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] private string objectName = "";
 
-        public string name { get { return objectName; } set { objectName = value; } }
+        /// <summary>A component's name is its GameObject's name.</summary>
+        public string name
+        {
+            get { return this is Component c && c.owner != null ? c.owner.name : objectName; }
+            set { if (this is Component c && c.owner != null) c.owner.name = value; else objectName = value; }
+        }
 
         public int GetInstanceID() { return instanceId; }
 

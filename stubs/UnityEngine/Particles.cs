@@ -129,7 +129,7 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in running.ToArray())
             {
-                if (!ps || !ps.gameObject.activeInHierarchy) { if ((object)ps != null) ps.playing = false; running.Remove(ps); continue; }
+                if (!ps || !ps.gameObject || !ps.gameObject.activeInHierarchy) { if ((object)ps != null) ps.playing = false; running.Remove(ps); continue; }
                 if (ps.collisionPending) { if (ps.emissionEnabled) ps.Collide(); else ps.collisionPending = false; }
                 ps.elapsed += Time.deltaTime;
                 if (ps.elapsed >= ps.duration) ps.playing = false;
