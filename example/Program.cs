@@ -13,7 +13,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        string folder = Host.Reset(args.Length > 0 ? Directory.CreateDirectory(args[0]).FullName : null);
+        string folder = Host.Reset(args.Length > 0 ? args[0] : null);
         WriteLine($"persistentDataPath: {Application.persistentDataPath} (save files go into {folder})");
 
         // Assets: one item per equipment slot as default wear, the loot, the level, one enemy class.
@@ -176,11 +176,5 @@ public static class Program
         return c;
     }
 
-    // A loaded asset gets its fields before OnEnable: CreateInstance sends OnEnable at once, so a filled copy is used.
-    static T Asset<T>(params object[] fields) where T : ScriptableObject
-    {
-        T a = ScriptableObject.CreateInstance<T>();
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(a, (string)fields[i], fields[i + 1]);
-        return Object.Instantiate(a);
-    }
+    static T Asset<T>(params object[] fields) where T : ScriptableObject { return Host.Asset<T>(fields); }
 }

@@ -46,7 +46,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Object.nextInstanceId = 0;
             Random.InitState(seed);
-            folder = folder ?? Directory.CreateTempSubdirectory("game").FullName;
+            folder = Directory.CreateDirectory(folder ?? Directory.CreateTempSubdirectory("game").FullName).FullName;
             Application.persistentDataPath = Path.Combine(folder, "save");
             return folder;
         }
@@ -85,6 +85,18 @@ namespace UnityEngine
             go.isAssetRoot = parent == null;
             if (parent != null) go.transform.SetParent(parent.transform, false);
             return go;
+        }
+
+        /// <summary>Loads an asset the way Unity does: its serialized fields (name/value pairs) are filled before Awake and OnEnable.</summary>
+        public static T Asset<T>(params object[] fields) where T : ScriptableObject
+        {
+            T asset = (T)Activator.CreateInstance(typeof(T), true);
+            asset.name = typeof(T).Name;
+            for (int i = 0; i < fields.Length; i += 2) Set(asset, (string)fields[i], fields[i + 1]);
+            assets.Add(asset);
+            Call(asset, "Awake", null);
+            Call(asset, "OnEnable", null);
+            return asset;
         }
 
         /// <summary>Fills a serialized field (or settable property) by name, as Unity does when it loads a scene.</summary>

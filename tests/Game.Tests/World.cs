@@ -33,13 +33,8 @@ public static class World
         return c;
     }
 
-    /// <summary>An asset, with its serialized fields filled from name/value pairs.</summary>
-    public static T Asset<T>(params object[] fields) where T : ScriptableObject
-    {
-        T a = ScriptableObject.CreateInstance<T>();
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(a, (string)fields[i], fields[i + 1]);
-        return a;
-    }
+    /// <summary>An asset loaded with its serialized fields filled from name/value pairs.</summary>
+    public static T Asset<T>(params object[] fields) where T : ScriptableObject { return Host.Asset<T>(fields); }
 
     /// <summary>Activates the scene objects in order: Awake and OnEnable run, Start on the next frame.</summary>
     public static void Go(params GameObject[] objects)
