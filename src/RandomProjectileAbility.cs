@@ -23,9 +23,9 @@ public class RandomProjectileAbility : Ability
 
     public override void Initialize(GameObject obj)
     {
-        // A new shooter is added per call, and its shooter transform is not set here, so it must
-        // be assigned elsewhere.
+        // A new shooter is added per call; it shoots from the object it is added to.
         randomShooter = obj.AddComponent<ShootRandomProjectiles>();
+        randomShooter.shooter = obj.transform;
         randomShooter.projectileCount = projectileCount;
         randomShooter.projectileForce = projectileForce;
         randomShooter.projectile = projectile;
