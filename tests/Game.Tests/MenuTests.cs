@@ -531,8 +531,7 @@ public class MenuTests
             PlayerStats heroStats = hero.With<PlayerStats>("powerPerLevel", 2);
             foreach (string s in new[] { "maxHealth", "power", "armor", "movementSpeedModifier", "attackSpeedModifier", "lifeLeech" }) Host.Set(heroStats, s, new Stat { baseValue = 10 });
         }
-        // LevelData names its save file after levelToLoad in OnEnable; a copy has its fields by then, as a loaded asset has.
-        for (int i = 0; i < 2; i++) levels[i] = Object.Instantiate(World.Asset<LevelData>("levelToLoad", i + 1, "levelNumber", "Level " + (i + 1), "enemyLevel", i + 3));
+        for (int i = 0; i < 2; i++) levels[i] = World.Asset<LevelData>("levelToLoad", i + 1, "levelNumber", "Level " + (i + 1), "enemyLevel", i + 3);
 
         GameObject menu = World.Obj("Menu");
         World.Obj("Items", menu).With<AllItemsData>("allItems", all);
