@@ -38,6 +38,7 @@ namespace UnityEngine
         {
             Clear();
             scenes.Clear();
+            Resources.loaded.Clear();   // a new run loads its assets afresh
             errors.Clear();
             loadedScene = -1;
             clock = 0;

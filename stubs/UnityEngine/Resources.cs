@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();   // full file path -> asset
+        internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();   // full file path -> asset
 
         // path names a folder (every asset in it and below) or an asset by its name without extension.
         public static Object[] LoadAll(string path, Type systemTypeInstance)
