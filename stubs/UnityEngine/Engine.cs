@@ -13,6 +13,7 @@ namespace UnityEngine
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = type.Name;
+            Host.FillSerialized(so);
             Host.assets.Add(so);
             Host.Call(so, "Awake", null);
             Host.Call(so, "OnEnable", null);

@@ -73,6 +73,7 @@ namespace UnityEngine
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
+            Host.FillSerialized(c);
             c.owner = this;
             components.Add(c);
             if (InScene && activeInHierarchy) Host.Awaken(c);

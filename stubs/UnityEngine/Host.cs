@@ -93,6 +93,7 @@ namespace UnityEngine
         {
             T asset = (T)Activator.CreateInstance(typeof(T), true);
             asset.name = typeof(T).Name;
+            FillSerialized(asset);
             for (int i = 0; i < fields.Length; i += 2) Set(asset, (string)fields[i], fields[i + 1]);
             assets.Add(asset);
             Call(asset, "Awake", null);
@@ -463,6 +464,21 @@ namespace UnityEngine
                     if (f.IsNotSerialized) continue;
                     if (!engine && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(f.FieldType))) continue;
                     f.SetValue(target, CopyValue(f.GetValue(source), map, depth + 1));
+                }
+            }
+        }
+
+        /// <summary>Unity's serializer leaves no serialized string, array, list or [Serializable] class field null.</summary>
+        internal static void FillSerialized(object target)
+        {
+            for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    Type type = f.FieldType;
+                    if (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(type)) continue;
+                    if (type.IsValueType || typeof(Object).IsAssignableFrom(type) || f.GetValue(target) != null) continue;
+                    f.SetValue(target, type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type, true));
                 }
             }
         }
