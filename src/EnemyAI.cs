@@ -166,8 +166,9 @@ public class EnemyAI : MonoBehaviour
         myState = State.idle;
         StopAllCoroutines();
         // Disabling the agent stops navigation immediately; unsubscribing keeps a destroyed
-        // component from receiving invisibility events.
+        // component from receiving damage and invisibility events.
         agent.enabled = false;
+        enemyHealth.OnDamaged -= SwitchToNearestPlayerIfNotChasingPlayer;
         
         if(targetInvisCaster != null)
         {

@@ -22,8 +22,12 @@ public class WinCanvas : MonoBehaviour
     {
         expText.text = expAward.ToString();
         goldText.text = goldAward.ToString();
-        equipmentImage.sprite = equipment.icon;
-        equipmentName.text = equipment.name;
+        // A level with an empty loot table gives no item; the item image and name stay as they are.
+        if (equipment != null)
+        {
+            equipmentImage.sprite = equipment.icon;
+            equipmentName.text = equipment.name;
+        }
         // The inventory-full and no-damage notices are only switched on here, never off.
         if (isInventoryFull)
         {

@@ -39,6 +39,7 @@ namespace UnityEngine
             Clear();
             scenes.Clear();
             Resources.loaded.Clear();   // a new run loads its assets afresh
+            Physics.touching.Clear();   // and its first overlaps enter anew
             errors.Clear();
             loadedScene = -1;
             clock = 0;

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         const int AllLayers = -1, DefaultRaycastLayers = ~(1 << 2); // layer 2: "Ignore Raycast"
         // Trigger pairs (instance IDs) that overlapped in the last step.
-        static HashSet<long> touching = new HashSet<long>();
+        internal static HashSet<long> touching = new HashSet<long>();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
 

@@ -385,8 +385,8 @@ public class EnemyTests
         Assert.True(Vector3.Distance(new Vector3(20, 1, -30), next.transform.position) < 0.1f);
         Assert.Same(hero, next.selectedTarget);
         Host.Run(3f);
-        // 2 s after death it lifts off toward 10 up and 200 ahead over 20 s.
-        Assert.InRange(boss.transform.position.y, 0.4f, 0.6f);
+        // 2 s after death it lifts off from where it died toward 10 up and 200 ahead (+z) over 20 s.
+        Assert.True(Vector3.Distance(new Vector3(0, 0.5f, 10), boss.transform.position) < 0.5f);
         Assert.Empty(Host.errors);
     }
 

@@ -388,12 +388,13 @@ public class FlowTests
     }
 
     [Fact]
-    public void Rule_ExpIsTwentyPerEnemyLevelPlusTenUpToFiveAndAnUnhurtTeamGetsTwoMoreGold()
+    public void Rule_ExpIsTwentyPerEnemyLevelPlusTenUpToFiveAHurtTeamGetsNoBonusAndNoLootLeavesTheItemEmpty()
     {
-        foreach (var (level, hurt, canvas) in new[] { (5, true, "10 110 Icon Helmet"), (6, false, "12 120 Icon Helmet Bonus") })
+        foreach (var (level, hurt, canvas) in new[] { (5, true, "10 110 Icon Helmet"), (6, false, "12 120 Icon  Bonus") })
         {
             World.New();
             LevelWinManager m = Manager(level);
+            if (!hurt) m.GetLevelData().lootTable = new Equipment[0];
             GameObject hero = Hero(CharakterID.Fire, 0);
             World.Go(m.gameObject, hero);
             Host.Step();
