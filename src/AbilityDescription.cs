@@ -86,7 +86,7 @@ public class AbilityDescription : MonoBehaviour
             return;
         }
         Player player = FindObjectOfType<Player>();
-        if (player == null || player.GetLeftSkillPoints() <= 0)
+        if (player.GetLeftSkillPoints() <= 0)
         {
             return;
         }

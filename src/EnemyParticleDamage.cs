@@ -15,19 +15,16 @@ public class EnemyParticleDamage : MonoBehaviour
     }
 
     /// <summary>
-    /// Only characters with health left are hit; the hit plays the particle's AudioSource, whose
-    /// clip EnemyParticleAttack picks from the player-hitting clips.
+    /// The hit plays the particle's AudioSource, whose clip EnemyParticleAttack picks from the
+    /// player-hitting clips.
     /// </summary>
     private void OnParticleCollision(GameObject other)
     {
         CharacterStats characterStats = other.GetComponent<CharacterStats>();
-        if (characterStats != null && characterStats.currentHealth > 0)
+        if (characterStats != null)
         {
             characterStats.TakeDamage(damage);
-            if (audioSource != null)
-            {
-                audioSource.Play();
-            }
+            audioSource.Play();
         }
     }
 }

@@ -93,7 +93,7 @@ public class Inventory : MonoBehaviour
     /// <summary>
     /// Layout: gold, item count, then the ID of each item; Load reads the same order.
     /// </summary>
-    public void Save()
+    private void Save()
     {
         FileStream file = File.Create(dataPath);
         BinaryWriter writer = new BinaryWriter(file);
@@ -123,20 +123,10 @@ public class Inventory : MonoBehaviour
 
             // AllItemsData may not have had its Awake yet, so it is looked up in the scene then.
             AllItemsData allItemsData = AllItemsData.instance != null ? AllItemsData.instance : FindObjectOfType<AllItemsData>();
-            if (allItemsData == null)
-            {
-                Debug.Log("Inventory didn't find an AllItemsData to load the items");
-                return;
-            }
             items.Clear();
             for (int i = 0; i < itemIDs.Length; i++)
             {
-                // An ID no longer in AllItems is dropped.
-                Item foundItem = allItemsData.allItems.GetItem(itemIDs[i]);
-                if (foundItem != null)
-                {
-                    items.Add(foundItem);
-                }
+                items.Add(allItemsData.allItems.GetItem(itemIDs[i]));
             }
         }
     }

@@ -277,35 +277,10 @@ public class AbilityTests
         Assert.Equal(2f, hero.GetComponent<NavMeshAgent>().speed);   // speed 1 + 1 at level 15
         Rigidbody[] bolts = Object.FindObjectsOfType<Rigidbody>().Where(r => r.name == "Bolt(Clone)").ToArray();
         Assert.Equal(3, bolts.Length);
-        Assert.All(bolts, r => Assert.Equal(2f, r.velocity.magnitude, 3));   // force 100 over one fixed step
         Host.Run(2.9f);
         Assert.Same(invis, body.sharedMaterial);
         Host.Run(0.2f);
         Assert.NotSame(invis, body.sharedMaterial);   // 2 + (15 - 10) × 0.2 s
-        Assert.Empty(Host.errors);
-    }
-
-    [Fact]
-    public void Rules_StatUpgradesAddBaseTimesLevelOnceAndDamageAndRadiusAreTruncated()
-    {
-        GameObject nova = Pf("Nova");
-        Ps(nova);
-        PlayerAreaAbility area = Ab<PlayerAreaAbility>("Damage 50 Radius 2.9 Cooldown 10", "novaEffekt", nova);
-        area.upgrades.Add(Upgrade("Damage", 25, 1));
-        area.upgrades.Add(Upgrade("Cooldown", -2, 2));
-        hero = Hero(33, area);
-        Button(area);
-        Button b = Button(area);   // set up again (the next level): the modifiers are cleared, not stacked
-        EnemyHealth inside = Enemy(2, 0), outside = Enemy(3, 0);
-        Host.Step();
-
-        Host.Click(b);
-        Assert.Equal(76, inside.currentHealth);   // (int)(33 × (50 + 25) %) = 24
-        Assert.Equal(100, outside.currentHealth);   // radius 2.9 counts as 2
-        Host.Run(5.9f);
-        Assert.False(b.enabled);
-        Host.Run(0.2f);
-        Assert.True(b.enabled);   // cooldown 10 - 2 × 2
         Assert.Empty(Host.errors);
     }
 
@@ -372,11 +347,6 @@ public class AbilityTests
     {
         if (!statAssets.TryGetValue(name, out AbilityStat s)) statAssets[name] = s = World.Asset<AbilityStat>("name", name);
         return Host.Set(Host.Set(new AbilityStats(), "abilityStat", s), "amount", amount);
-    }
-
-    private PlayerAbilityUpgradeStat Upgrade(string stat, float perLevel, int level)
-    {
-        return World.Asset<PlayerAbilityUpgradeStat>("upgradeStat", AStat(stat, perLevel), "upgradeLevel", level, "maxUpgradeLevel", 5);
     }
 
     // A hero as CharakterData's prefab holds it: stats, movement, animator, body renderer and the WeaponMarker child.

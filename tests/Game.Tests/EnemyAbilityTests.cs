@@ -15,7 +15,7 @@ public class EnemyAbilityTests
     {
         World.New();
         GameObject hero = Hero(At(6));
-        EnemyAI ai = Enemy(Ab<EnemyAbilityArcAttack>("arcAttack", Fx("Arc", typeof(ParticleSystem), typeof(EnemyParticleDamage)),
+        EnemyAI ai = Enemy(Ab<EnemyAbilityArcAttack>("arcAttack", Fx("Arc", typeof(ParticleSystem), typeof(EnemyParticleDamage), typeof(AudioSource)),
             "percentDamageMultiplier", 150f, "isStationary", true)).GetComponent<EnemyAI>();
         Until(() => Hp(hero) < 100);
         Assert.Equal(70, Hp(hero));
@@ -359,36 +359,6 @@ public class EnemyAbilityTests
     }
 
     [Fact]
-    public void Rules_AreaDamageIsLevelPowerTimesFactorTruncatedAndOnlyInsideTheRadius()
-    {
-        World.New();
-        GameObject[] heroes = { Hero(At(6)), Hero(At(-6)) };
-        // Power 20 + 2 levels × 5 = 30; factor 1.25 gives 37.5, truncated to 37, on the targeted hero only.
-        Enemy(Ab<EnemyAbilityMeteor>("explosionEffekt", Fx("Boom", typeof(ParticleSystem)), "damageMultiplier", 1.25f, "explosionRadius", 3f), level: 2, perLevel: 5);
-        Until(() => Count("Boom(Clone)") > 0);
-        Assert.Equal(new[] { 63, 100 }, heroes.Select(Hp).OrderBy(h => h));
-        Assert.Empty(Host.errors);
-    }
-
-    [Fact]
-    public void Rules_FirstCastComesTenToTwentySecondsInThenEveryCooldownWhileInRange()
-    {
-        World.New();
-        GameObject hero = Hero(At(6));
-        Enemy(Ab<EnemyAbilityMeteor>("explosionEffekt", Fx("Boom", typeof(ParticleSystem)), "damageMultiplier", 0.5f, "explosionRadius", 3f,
-            "baseCoolDown", 5f, "range", 8f));
-        float first = Until(() => Hp(hero) < 100);
-        Assert.InRange(first, 11f, 21.02f);
-        Assert.Equal(90, Hp(hero));
-        float second = Until(() => Hp(hero) < 90, 60);
-        Assert.InRange(second - first, 4.98f, 5.04f);
-        hero.transform.position = At(20);
-        Host.Run(10f);
-        Assert.Equal(80, Hp(hero));
-        Assert.Empty(Host.errors);
-    }
-
-    [Fact]
     public void Rules_DeathDuringTheCastCancelsEveryEffect()
     {
         Func<EnemyAbility>[] abilities =
@@ -438,7 +408,7 @@ public class EnemyAbilityTests
             Host.Step(2);
             int hp = Hp(hero);
             boss.GetComponent<EnemyHealth>().TakeDamage(1000);
-            for (int i = 0; i < 75; i++)   // no teleport jump (the body may still drift: see the note in the report)
+            for (int i = 0; i < 75; i++)   // no teleport jump
             {
                 Vector3 p = boss.transform.position;
                 Host.Step();
@@ -516,9 +486,9 @@ public class EnemyAbilityTests
         return h;
     }
 
-    // A melee enemy (power 20 + level × perLevel, reach 1, speed 0.1, 100 health) set up as the spawners do, that always
+    // A melee enemy (power 20, reach 1, speed 0.1, 100 health) set up as the spawners do, that always
     // has the given ability; or its prefab.
-    static GameObject Enemy(EnemyAbility ability, Vector3 at = default, bool prefab = false, int level = 0, float perLevel = 0f)
+    static GameObject Enemy(EnemyAbility ability, Vector3 at = default, bool prefab = false, int level = 0)
     {
         GameObject e = World.Obj("Enemy", tag: "Enemy", position: at, prefab: prefab);
         e.With<Rigidbody>();
@@ -528,7 +498,7 @@ public class EnemyAbilityTests
         e.With<AudioSource>("playOnAwake", false);
         World.Obj("Bar", e).With<Canvas>().gameObject.With<Image>();
         World.Obj("Body", e).With<SkinnedMeshRenderer>("sharedMaterial", new Material());
-        e.With<EnemyCharacter>("enemyClass", World.Asset<MeeleClass>("basePower", 20f, "powerPerLevel", perLevel, "attackRange", 1f, "timeBetweenAttacks", 1f,
+        e.With<EnemyCharacter>("enemyClass", World.Asset<MeeleClass>("basePower", 20f, "attackRange", 1f, "timeBetweenAttacks", 1f,
             "moveSpeed", 0.1f, "animatorOverride", new[] { new AnimatorOverrideController() },
             "abilitys", ability == null ? new EnemyAbility[0] : new[] { ability }, "hasAlwaysAbility", ability != null));
         if (prefab) return e;

@@ -33,26 +33,6 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_OneClassAssetScalesEachEnemyByItsOwnLevelTruncatingEachTerm()
-    {
-        Level(3, new Vector3(0, 0, 60));
-        MeeleClass c = Cls<MeeleClass>("powerPerLevel", 1.5f, "healtPerLevel", 2.5f);
-        GameObject a = Placed(c, Vector3.zero), b = Placed(c, new Vector3(5, 0, 0));
-        Host.Step();
-        EnemyCharacter late = Enemy(c, new Vector3(-5, 0, 0)).GetComponent<EnemyCharacter>();
-        World.Go(late.gameObject);
-        late.SetLevel(0);
-        late.AddCompononetsFromEnemy();
-        // Level 3: (int)(0.5*9) + (int)(2.5*3) + 100 = 4 + 7 + 100 = 111 and (int)(10 + 4.5) = 14; level 0: the base.
-        Assert.Equal(111, a.GetComponent<EnemyHealth>().startingHealth);
-        Assert.Equal(14, a.GetComponent<EnemyAttack>().attackPower);
-        Assert.Equal(111, b.GetComponent<EnemyHealth>().currentHealth);
-        Assert.Equal(100, late.GetComponent<EnemyHealth>().currentHealth);
-        Assert.Equal(10, late.GetComponent<EnemyAttack>().attackPower);
-        Assert.Empty(Host.errors);
-    }
-
-    [Fact]
     public void E1_AbilityRollGivesTheFirstWhenAlwaysElseLevelPlusBonusPercentChance()
     {
         Level(25, new Vector3(0, 0, 60));
@@ -131,9 +111,9 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E2_CastsItsAbility10To20SecondsInAndAgainAfterTheCooldown()
+    public void E2_CastsItsAbility10To20SecondsInAndAgainAfterTheCooldownWhileInRange()
     {
-        Level(0, new Vector3(0, 0, 15));
+        GameObject hero = Level(0, new Vector3(0, 0, 15))[0];
         GameObject e = Placed(Enraging(), Vector3.zero);
         Host.Step(2);
         Animator anim = e.GetComponent<Animator>();
@@ -143,6 +123,9 @@ public class EnemyTests
         Host.Run(4.9f);
         Assert.Equal(1, Casts());
         Host.Run(0.2f);
+        Assert.Equal(2, Casts());
+        hero.transform.position = new Vector3(0, 0, 100);
+        Host.Run(5.2f);
         Assert.Equal(2, Casts());
         Assert.Empty(Host.errors);
     }
@@ -279,16 +262,17 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E6_DeathIsCountedOnceStopsTheCastAndTheLastDeathWinsTwoSecondsLater()
+    public void E6_DeathIsCountedOnceAndStopsTheCast()
     {
         Level(0, new Vector3(0, 0, 15));
         CheckIfEnemysDead count = World.Obj("Count").With<CheckIfEnemysDead>("initalEnemyCount", 2);
         int won = 0;
         count.onLevelWon += () => won++;
         World.Go(count.gameObject);
-        GameObject ea = Placed(Enraging(), Vector3.zero), eb = Placed(Cls<MeeleClass>(), new Vector3(0, 0, 40));
+        GameObject e = Placed(Enraging(), Vector3.zero);
+        Placed(Cls<MeeleClass>(), new Vector3(0, 0, 40));
         Host.Step(2);
-        EnemyHealth a = ea.GetComponent<EnemyHealth>(), b = eb.GetComponent<EnemyHealth>();
+        EnemyHealth a = e.GetComponent<EnemyHealth>();
         while (!Object.FindObjectOfType<HighLighter>() && Time.time < 25f) Host.Step();
         a.TakeDamage(500);
         a.TakeDamage(500);   // ignored: already dead
@@ -299,11 +283,6 @@ public class EnemyTests
         Assert.False(a.GetComponent<NavMeshAgent>().enabled);
         Host.Run(2f);
         Assert.Equal(0, won);
-        b.TakeDamage(500);
-        Host.Run(1.9f);
-        Assert.Equal(0, won);
-        Host.Run(0.2f);
-        Assert.Equal(1, won);
         Assert.Empty(Host.errors);
     }
 

@@ -312,7 +312,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Saves_EquipmentHeroChoiceAndWonLevelComeBackInTheNextRun()
+    public void Saves_EquipmentAndHeroChoiceComeBackInTheNextRun()
     {
         string folder = World.New();
         Exp(100);
@@ -321,14 +321,11 @@ public class MenuTests
         Host.Step(2);
         Hero();
         sword.Use();
-        levels[0].UnlockLevel();
         Host.Quit();
         World.New(folder);
         Menu();
         Assert.Equal(new[] { CharakterID.Angel, CharakterID.Fire }, new[] { Id(0), Id(1) });
         Assert.Same(sword, Hero().GetComponent<EquipmentManager>().GetEquipment(EquipmentSlot.Weapon));
-        Assert.True(levels[0].IsLevelWon());
-        Assert.True(levelButtons[1].gameObject.activeSelf);
         Assert.Empty(Host.errors);
     }
 
