@@ -5,10 +5,7 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-    public class AudioClip : Object
-    {
-        public float length;   // seconds
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
@@ -24,7 +21,7 @@ namespace UnityEngine
 
         public void Play() { Record(clip); }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Record(clip); }
+        public void PlayOneShot(AudioClip clip) { Record(clip); }
 
         // A disabled or inactive source plays nothing, nor does a missing clip.
         private void Record(AudioClip c)

@@ -12,7 +12,7 @@ namespace UnityEngine.Audio
 
         public AudioMixerGroup AddGroup(string name)
         {
-            AudioMixerGroup g = new AudioMixerGroup { name = name, audioMixer = this };
+            AudioMixerGroup g = new AudioMixerGroup { name = name };
             groups.Add(g);
             return g;
         }
@@ -33,10 +33,7 @@ namespace UnityEngine.Audio
         }
     }
 
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
-    }
+    public class AudioMixerGroup : Object { }
 
     public class AudioMixerSnapshot : Object
     {

@@ -16,8 +16,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -67,10 +65,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-                }
+                if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             Host.FillSerialized(c);
@@ -86,23 +81,23 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
-            CollectChildren(this, includeInactive, found);
+            CollectChildren(this, found);
             return found.ToArray();
         }
 
-        private static void CollectChildren<T>(GameObject go, bool includeInactive, List<T> found)
+        private static void CollectChildren<T>(GameObject go, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             found.AddRange(go.components.OfType<T>());
-            foreach (Transform child in go.transform.children.ToArray()) CollectChildren(child.owner, includeInactive, found);
+            foreach (Transform child in go.transform.children.ToArray()) CollectChildren(child.owner, found);
         }
 
         public T GetComponentInParent<T>()

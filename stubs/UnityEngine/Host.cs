@@ -34,7 +34,7 @@ namespace UnityEngine
         public static int loadedScene { get; private set; } = -1;
 
         /// <summary>Starts a new run: an empty scene, time 0, seeded Random, persistentDataPath inside the given or a fresh temporary folder. Returns that folder.</summary>
-        public static string Reset(string folder = null, int seed = 0)
+        public static string Reset(string folder)
         {
             Clear();
             scenes.Clear();
@@ -47,7 +47,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.frameCount = 0;
             Object.nextInstanceId = 0;
-            Random.InitState(seed);
+            Random.InitState(0);
             folder = Directory.CreateDirectory(folder ?? Directory.CreateTempSubdirectory("game").FullName).FullName;
             Application.persistentDataPath = Path.Combine(folder, "save");
             return folder;
@@ -80,12 +80,11 @@ namespace UnityEngine
             Input.touches = nextTouches;
         }
 
-        /// <summary>A prefab (or a child of one): kept out of the scene, it gets no messages until instantiated.</summary>
-        public static GameObject Prefab(string name, GameObject parent = null)
+        /// <summary>A prefab: kept out of the scene (its children too), it gets no messages until instantiated.</summary>
+        public static GameObject Prefab(string name)
         {
             GameObject go = new GameObject(name);
-            go.isAssetRoot = parent == null;
-            if (parent != null) go.transform.SetParent(parent.transform, false);
+            go.isAssetRoot = true;
             return go;
         }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         // Serialized settings (Unity keeps them in the modules; the module structs below write through to these).
-        public float duration = 5f, startSize = 1f, startLifetime = 5f;
+        public float duration = 5f, startSize = 1f;
         public float shapeRadius = 1f, shapeLength = 5f;
         public bool emissionEnabled = true;
         public bool playOnAwake = true;   // Unity's default: plays each time its object becomes active
@@ -26,7 +26,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem s) { this.s = s; }
             public float duration { get => s.duration; set => s.duration = value; }
             public float startSize { get => s.startSize; set => s.startSize = value; }
-            public float startLifetime { get => s.startLifetime; set => s.startLifetime = value; }
         }
 
         public struct ShapeModule
@@ -66,9 +65,10 @@ namespace UnityEngine
             if (!running.Contains(this)) running.Add(this);
         }
 
-        public void Stop(bool withChildren = true)
+        // Stops this system and the ones below it.
+        public void Stop()
         {
-            foreach (ParticleSystem ps in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
             {
                 ps.playing = false;
                 ps.collisionPending = false;

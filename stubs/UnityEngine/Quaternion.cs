@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine: the Quaternion rotation type, plain working code so the game's scripts run on .NET.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     // Unity axes: left-handed, x right, y up, z forward; angles in degrees. Euler angles apply Z, then X, then Y.
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x, y, z, w;
 
@@ -29,13 +28,6 @@ namespace UnityEngine
         }
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-        public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
-        public override bool Equals(object o) => o is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
 
         public static Quaternion Inverse(Quaternion q)
         {
@@ -164,13 +156,6 @@ namespace UnityEngine
                 wa = MathF.Sin((1f - t) * th) / sn; wb = MathF.Sin(t * th) / sn;
             }
             return Normalized(new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w));
-        }
-
-        // Angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = MathF.Min(MathF.Abs(Dot(Normalized(a), Normalized(b))), 1f);
-            return d > 0.999999f ? 0f : 2f * MathF.Acos(d) * Mathf.Rad2Deg;
         }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
     }
 
     public class Renderer : Component
@@ -82,7 +81,7 @@ namespace UnityEngine
     public static class QualitySettings
     {
         private static int level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
+        public static void SetQualityLevel(int index) { level = index; }
         public static int GetQualityLevel() { return level; }
     }
 

@@ -37,7 +37,7 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
-                case ".wav": asset = new AudioClip { name = name, length = WavLength(file) }; break;
+                case ".wav": asset = new AudioClip { name = name }; break;
                 case ".mixer":
                     AudioMixer mixer = new AudioMixer { name = name };
                     foreach (string raw in File.ReadAllLines(file))
@@ -54,24 +54,6 @@ namespace UnityEngine
             }
             if (asset != null) loaded[file] = asset;
             return asset;
-        }
-
-        // Seconds of sound: the data chunk's size over the byte rate of the fmt chunk; 0 if the header is not plain RIFF/WAVE.
-        private static float WavLength(string file)
-        {
-            byte[] b = File.ReadAllBytes(file);
-            if (b.Length < 12 || System.Text.Encoding.ASCII.GetString(b, 0, 4) != "RIFF" || System.Text.Encoding.ASCII.GetString(b, 8, 4) != "WAVE") return 0f;
-            int byteRate = 0;
-            for (int i = 12; i + 8 <= b.Length;)
-            {
-                string id = System.Text.Encoding.ASCII.GetString(b, i, 4);
-                int size = BitConverter.ToInt32(b, i + 4);
-                if (size < 0) break;
-                if (id == "fmt " && i + 16 <= b.Length) byteRate = BitConverter.ToInt32(b, i + 16);
-                if (id == "data") return byteRate > 0 ? (float)Math.Min(size, b.Length - i - 8) / byteRate : 0f;
-                i += 8 + size + (size & 1);
-            }
-            return 0f;
         }
     }
 }

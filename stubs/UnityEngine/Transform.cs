@@ -13,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal Quaternion localRot = Quaternion.identity;
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 
         public Vector3 position
         {
@@ -28,7 +27,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
@@ -56,29 +54,18 @@ namespace UnityEngine
             Host.ActivationChanged(before, Host.LiveTree(owner));
         }
 
-        public void LookAt(Transform target) { LookAt(target.position); }
-
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d);
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
+        // Space has only Self here: the rotation turns about the object's own axes.
+        public void Rotate(Vector3 eulers, Space relativeTo) { localRot = localRot * Quaternion.Euler(eulers); }
 
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
+        // Moves along the object's own axes.
+        public void Translate(Vector3 translation) { position += rotation * translation; }
 
         public Vector3 InverseTransformPoint(Vector3 worldPoint) { return Quaternion.Inverse(rotation) * (worldPoint - position); }
-
-        public Vector3 TransformPoint(Vector3 localPoint) { return position + rotation * localPoint; }
     }
 }
