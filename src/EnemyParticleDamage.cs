@@ -15,13 +15,13 @@ public class EnemyParticleDamage : MonoBehaviour
     }
 
     /// <summary>
-    /// The hit plays the particle's AudioSource, whose clip EnemyParticleAttack picks from the
-    /// player-hitting clips.
+    /// Only characters with health left are hit; the hit plays the particle's AudioSource, whose
+    /// clip EnemyParticleAttack picks from the player-hitting clips.
     /// </summary>
     private void OnParticleCollision(GameObject other)
     {
         CharacterStats characterStats = other.GetComponent<CharacterStats>();
-        if (characterStats != null)
+        if (characterStats != null && characterStats.currentHealth > 0)
         {
             characterStats.TakeDamage(damage);
             audioSource.Play();

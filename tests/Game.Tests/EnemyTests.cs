@@ -203,6 +203,11 @@ public class EnemyTests
         AudioSource spell = e.GetComponentInChildren<EnemyParticleDamage>().GetComponent<AudioSource>();
         Assert.Equal(spell.clip, Assert.Single(Host.Played(spell)));
         Assert.Equal(2f, e.GetComponent<NavMeshAgent>().speed);
+        // A hero with no health left takes no more hits and hears no more hit sounds.
+        hero.GetComponent<PlayerStats>().TakeDamage(85);
+        Host.Run(5f);
+        Assert.Equal(0, Hp(hero));
+        Assert.Single(Host.Played(spell));
         Assert.Empty(Host.errors);
     }
 
