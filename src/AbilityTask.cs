@@ -69,7 +69,10 @@ public class AbilityTask : Task
         base.EndTask();
         TaskHandler.instance.continueButton.gameObject.SetActive(true);
 
-        Destroy(highlighter.gameObject);
+        if (highlighter != null)
+        {
+            Destroy(highlighter.gameObject);
+        }
         coolDownButton.gameObject.SetActive(false);
 
     }

@@ -13,8 +13,8 @@ public class CameraControl : MonoBehaviour
     /// </summary>
     public float m_MaxSize = 12;
     /// <summary>
-    /// Subtracted from the averaged player position, so the rig sits at this offset from the group
-    /// centre.
+    /// Subtracted from the averaged player position in x and z, so the rig sits at this offset from the
+    /// group centre; the rig keeps its height.
     /// </summary>
     public Vector3 offsetPosition;
 
@@ -88,8 +88,8 @@ public class CameraControl : MonoBehaviour
         if (numTargets > 0)
             averagePos /= numTargets;
 
-        // Keep the same y value.
-        averagePos.y = transform.position.y;
+        // Keep the same y value; the offset's y is added here so the subtraction below leaves it.
+        averagePos.y = transform.position.y + offsetPosition.y;
 
         averagePos -= offsetPosition;
 

@@ -41,7 +41,7 @@ public class CameraShake : MonoBehaviour
 
         // Captured after the delay, so the position restored at the end is the one from when
         // shaking began.
-        Vector3 orignialPosition = transform.position;
+        Vector3 orignialPosition = transform.localPosition;
 
         float elapsed = 0.0f;
 

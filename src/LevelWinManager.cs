@@ -96,8 +96,7 @@ public class LevelWinManager : MonoBehaviour
         audioSource = gameObject.AddComponent<AudioSource>();
         audioSource.playOnAwake = false;
         audioSource.volume = winVolume;
-        // Pitch takes the same value as volume, so the default 0.5 plays the clip at half pitch.
-        audioSource.pitch = winVolume;
+        audioSource.pitch = 1f;
         audioSource.outputAudioMixerGroup = masterMixer.FindMatchingGroups(mixerGroup)[0];
     }
 

@@ -65,7 +65,7 @@ public class SetCameraPosition : MonoBehaviour
             Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize,cameraSize,Time.deltaTime);
             if (rotadeCamera)
             {
-                Camera.main.transform.eulerAngles= Vector3.Lerp(Camera.main.transform.eulerAngles,cameraRotation,Time.deltaTime*movementSpeed);
+                Camera.main.transform.rotation= Quaternion.Slerp(Camera.main.transform.rotation,Quaternion.Euler(cameraRotation),Time.deltaTime*movementSpeed);
             }
         }
     }

@@ -97,6 +97,7 @@ public class FlowTests
         Assert.Equal("Helmet", Inventory.instance.items.Single().name);
         AudioSource sound = m.GetComponent<AudioSource>();
         Assert.Equal("Win", Host.Played(sound).Single().name);
+        Assert.Equal(1f, sound.pitch);   // at its normal pitch, whatever the volume
         Assert.Equal("Soundeffects", sound.outputAudioMixerGroup.name);
         Assert.Empty(Host.errors);
         Host.Quit();
@@ -146,7 +147,7 @@ public class FlowTests
     {
         World.New();
         LevelWinManager m = Manager(1, "hasEndAnimation", true, "useFixedDuration", true, "animationDuration", 3f);
-        GameObject cam = World.Obj("Camera", tag: "MainCamera", position: new Vector3(0, 10, 0));
+        GameObject rig = World.Obj("Rig", position: new Vector3(0, 0, 5)), cam = World.Obj("Camera", rig, "MainCamera", new Vector3(0, 10, 0));   // the camera sits in a rig
         Camera camera = cam.With<Camera>();
         CameraControl control = cam.With<CameraControl>();
         cam.With<CameraShake>("startOnEndLevel", true, "duration", 0.5f, "magnitude", 1f);
@@ -155,7 +156,7 @@ public class FlowTests
         director.With<GateMover>("gate", gate.With<Animator>().gameObject);
         director.With<StartAnimationOf>("initalWaitTime", 1, "thingToAnimate", map.With<Animator>().gameObject, "animationTrigger", "Fall");
         flag.With<TriggerAnimation>("triggerString", "Wave", "startOnStart", true, "startOnGameEnd", true);
-        World.Go(m.gameObject, cam, abilities, gate, map, flag, director);
+        World.Go(m.gameObject, rig, abilities, gate, map, flag, director);
         Host.Run(2f);
         m.WinLevel();
         Assert.Equal("GateUp", Host.Triggers(gate.GetComponent<Animator>()).Single());
@@ -257,7 +258,7 @@ public class FlowTests
         World.New();
         GameObject a = Hero(CharakterID.Fire, -6), b = Hero(CharakterID.Icy, 6, 4), rig = World.Obj("Rig", position: new Vector3(0, 20, 0));
         rig.transform.rotation = Quaternion.Euler(90, 0, 0);   // looks down: the screen's up is the world's z
-        CameraControl control = rig.With<CameraControl>();
+        CameraControl control = rig.With<CameraControl>("offsetPosition", new Vector3(0, 5, 0));   // a height offset: the rig keeps its height
         Camera camera = World.Obj("Camera", rig, "MainCamera").With<Camera>();
         World.Go(a, b, rig);
         Host.Step();
@@ -449,9 +450,11 @@ public class FlowTests
     {
         World.New();
         Host.RegisterScene(0, () => { });
-        GameObject hero = Hero(CharakterID.Fire, 20);
-        Tutorial(out TaskHandler handler, out Button next, out _, Stage<TextBoxTask>(),
-            Stage<MoveTask>("targetTransform", Spot(20, 0), "particleEffekt", World.Obj("Ring", prefab: true)), Stage<TextBoxTask>("LastTask", true));
+        GameObject hero = Hero(CharakterID.Fire, 20), enemy = Enemy(0, true).gameObject;
+        Tutorial(out TaskHandler handler, out Button next, out AbilityCoolDown skill, Stage<TextBoxTask>(),
+            Stage<MoveTask>("targetTransform", Spot(20, 0), "particleEffekt", World.Obj("Ring", prefab: true)), Stage<TextBoxTask>(),
+            Stage<AbilityTask>("enemy", enemy, "enemyHealthAtTask", 5, "enemySpawns", new[] { Spot(0, 20) }, "LastTask", true));
+        skill.transform.GetChild(0).gameObject.SetActive(false);   // an ability button without a highlighter
         World.Go(hero, next.gameObject, handler.AbilityCanvas.gameObject, handler.gameObject);
         Host.Run(1f);
         Assert.Equal("Box0", Boxes(handler));   // the hero already stands on the move target
@@ -461,7 +464,10 @@ public class FlowTests
         Assert.Equal("Box2", Boxes(handler));
         Assert.True(next.gameObject.activeSelf);
         Host.Click(next);
-        Assert.Equal("", Boxes(handler));
+        Assert.Equal("Box3", Boxes(handler));
+        Object.FindObjectOfType<EnemyHealth>().TakeDamage(5);
+        Host.Run(2.1f);
+        Assert.True(Boxes(handler) == "" && !skill.gameObject.activeSelf);
         Host.Run(0.6f);
         Assert.Equal(0, Host.loadedScene);
         Assert.Empty(Host.errors);
