@@ -42,10 +42,10 @@ public class InstatiateAtLokation : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                // Only the first touch is checked, repeated once per active touch.
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                // Each active touch is checked in turn; the first tap on Ground places the prefab.
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
                     // Every hit along the ray is checked, so UI or objects above the ground do not
                     // block placement; only Ground hits count.
                     foreach (var hit in Physics.RaycastAll(ray, 100.0F))

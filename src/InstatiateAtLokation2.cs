@@ -39,10 +39,10 @@ public class InstatiateAtLokation2 : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                // Only touch 0 is tested, once per active touch.
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                // Each active touch is tested in turn.
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
                     // This foreach has no braces; its body is the single if below.
                     foreach (var hit in Physics.RaycastAll(ray, 100.0F))
 

@@ -52,9 +52,9 @@ public class PlayerAbilityFireBallCaster : PlayerAbilityCaster
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 
                     RaycastHit[] hits = Physics.RaycastAll(ray, 100f);
                     foreach (RaycastHit hit in hits)

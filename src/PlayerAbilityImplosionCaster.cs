@@ -47,10 +47,10 @@ public class PlayerAbilityImplosionCaster : PlayerAbilityCaster
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                // Only touch 0 is checked, however many touches there are.
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                // Each touch is checked in turn, so a tap beside a resting finger casts too.
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 
                     RaycastHit[] hits;
 

@@ -43,11 +43,11 @@ public class PlayerAbilitySlowFieldCaster : PlayerAbilityCaster
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                // The loop runs touchCount times but always reads touch 0, so only the first
-                // finger can place the field.
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                // Each touch is read in turn, so any finger that begins on Ground can place the
+                // field.
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 
                     RaycastHit[] hits;
 

@@ -34,9 +34,9 @@ public class PlayerAbilityTeleportCaster : PlayerAbilityCaster
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 
                     // Rays go up to 100 units. The first Ground-tagged hit in the array is used,
                     // and RaycastAll does not sort hits by distance.
@@ -46,7 +46,7 @@ public class PlayerAbilityTeleportCaster : PlayerAbilityCaster
                         if (hit.collider.CompareTag("Ground"))
                         {
                             StartCoroutine(Teleport(hit));
-                            break;
+                            return;
                         }
                     }
                 }

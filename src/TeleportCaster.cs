@@ -42,11 +42,10 @@ public class TeleportCaster : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                // Only touch 0 is checked, so the loop repeats the same check once for each active
-                // touch.
-                if (Input.GetTouch(0).phase == TouchPhase.Began)
+                // Each active touch is checked in turn; the first that begins on Ground teleports.
+                if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    Ray rayTouch = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray rayTouch = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 
                     // The first hit tagged Ground is taken as the target; taps on anything else
                     // keep teleport mode active.
@@ -56,7 +55,7 @@ public class TeleportCaster : MonoBehaviour
                         if (hit.collider.CompareTag("Ground"))
                         {
                             StartCoroutine(Teleport(hit));
-                            break;
+                            return;
                         }
                     }
                 }

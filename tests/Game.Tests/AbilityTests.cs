@@ -316,11 +316,14 @@ public class AbilityTests
         World.Go(cam, info, ground);
     }
 
-    // The camera sees 1 unit per 108 pixels around (0, 0) on the 1920 × 1080 screen.
+    // The camera sees 1 unit per 108 pixels around (0, 0) on the 1920 × 1080 screen. The tap is touch 1: touch 0 rests
+    // on the ground and touch 2 lands in the same frame, so a caster must read each touch and act on the first tap only.
     private static void Tap(float x, float z)
     {
-        Host.Touch(new Touch { position = new Vector2(960 + 108 * x, 540 + 108 * z), phase = TouchPhase.Began });
+        Host.Touch(At(-4, -4, TouchPhase.Moved), At(x, z, TouchPhase.Began), At(-4, -4, TouchPhase.Began));
     }
+
+    private static Touch At(float x, float z, TouchPhase phase) { return new Touch { position = new Vector2(960 + 108 * x, 540 + 108 * z), phase = phase }; }
 
     private static void Cast(Button b, float x, float z)
     {
