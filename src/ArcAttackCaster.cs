@@ -55,6 +55,7 @@ public class ArcAttackCaster : EnemyAbilityCaster
 
             //Stops spewing out projectiles
             emission.enabled = false;
+            Destroy(effekt, delay);
         }
     }
 
@@ -77,7 +78,7 @@ public class ArcAttackCaster : EnemyAbilityCaster
         //Spawns the effect
         effekt = Instantiate(arcAttack, transform.position, transform.rotation);
         // Moving the effect to the enemy's parent keeps it from following or dying with the enemy,
-        // which is why Die only stops its emission.
+        // which is why Die stops its emission and removes it after the delay.
         effekt.transform.SetParent(transform.parent);
 
         //Translate the effect to start from offset adjusted from SO

@@ -27,8 +27,6 @@ public class BossAbilitySpawnEnemysRepetelty : MonoBehaviour
     [SerializeField] GameObject uiToSpawn;
     [SerializeField] float displayDuration = 4f;
 
-    GameObject spawnedUI;
-
     EnemyHealth enemyHealth;
     EnemyAI enemyAI;
     Animator animator;
@@ -85,8 +83,8 @@ public class BossAbilitySpawnEnemysRepetelty : MonoBehaviour
             animator.SetFloat("BossCastSpeedMultiplier", animationSpeed);
             animator.SetTrigger("BossCast");
             yield return new WaitForSeconds(castTime);
-            // Started separately so displayDuration does not delay the wave timer. spawnedUI holds
-            // only the newest panel.
+            // Started separately so displayDuration does not delay the wave timer. Each panel is
+            // held by its own coroutine, so overlapping panels are all removed.
             StartCoroutine(SpawnUI());
             SpawnEnemys();
             currentWave++;
@@ -100,7 +98,7 @@ public class BossAbilitySpawnEnemysRepetelty : MonoBehaviour
 
     IEnumerator SpawnUI()
     {
-        spawnedUI = Instantiate(uiToSpawn);
+        GameObject spawnedUI = Instantiate(uiToSpawn);
         // The int overload excludes the upper bound, so every entry of textToShow can be picked.
         int textNumber = UnityEngine.Random.Range(0, textToShow.Length);
         spawnedUI.GetComponentInChildren<Text>().text = textToShow[textNumber];
@@ -133,21 +131,19 @@ public class BossAbilitySpawnEnemysRepetelty : MonoBehaviour
             // The float casts prevent integer division. For example, 7400 / 10000 × 100 = 74,
             // which triggers the 75 % wave.
             float currentHealthInPercent = (float)enemyHealth.currentHealth / (float)enemyHealth.startingHealth * 100;
-            // All three checks run on the same hit. A drop from 80 % to 40 % starts two sequences
-            // together, because isSpawning was false when checked.
+            // One sequence per hit. A drop from 80 % to 40 % starts the 75 % sequence; the 50 %
+            // threshold stays open and fires on the next damage after it.
             if (currentHealthInPercent <= 75 && !spawnedOn75)
             {
                 StartCoroutine(SpawnEnemysRepetely());
                 spawnedOn75 = true;
             }
-
-            if (currentHealthInPercent <= 50 && !spawnedOn50)
+            else if (currentHealthInPercent <= 50 && !spawnedOn50)
             {
                 StartCoroutine(SpawnEnemysRepetely());
                 spawnedOn50 = true;
             }
-
-            if (currentHealthInPercent <= 25 && !spawnedOn25)
+            else if (currentHealthInPercent <= 25 && !spawnedOn25)
             {
                 StartCoroutine(SpawnEnemysRepetely());
                 spawnedOn25 = true;

@@ -53,9 +53,11 @@ public class EnemyDotCaster : EnemyAbilityCaster
     public override void Die()
     {
         StopAllCoroutines();
-        // Only the single-target highlighter is destroyed here; the all-players highlighters are
-        // not touched.
         Destroy(spawnedHighlighter);
+        for (int i = 0; i < allHighlighter.Length; i++)
+        {
+            Destroy(allHighlighter[i]);
+        }
     }
 
     public override void Cast()
@@ -101,7 +103,7 @@ public class EnemyDotCaster : EnemyAbilityCaster
         // Casting state is released before the zones spawn, so another ability may begin in the
         // same frame.
         enemyAI.DisAbleCastingState();
-        if (allHerosTarget)
+        if (allHerosTarget && !randomTarget)
         {
             for (int i = 0; i < players.Length; i++)
             {

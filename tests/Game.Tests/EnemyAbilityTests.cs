@@ -294,21 +294,23 @@ public class EnemyAbilityTests
         GameObject boss = Enemy(null);
         boss.With<BossAbilitySpawnEnemysRepetelty>("enemyToSpawn", new[] { Enemy(null, prefab: true) }, "enemyLevel", 1, "minimumEnemys", 2,
             "waveCount", 2, "timeBetweenWaves", 2f, "castTime", 1f, "shieldWhileSpawning", Fx("Shield"), "shieldAmountWhileSpawning", 500,
-            "textToShow", new[] { "Minions!" }, "uiToSpawn", Fx("Ui", typeof(Text)), "displayDuration", 1f);
+            "textToShow", new[] { "Minions!" }, "uiToSpawn", Fx("Ui", typeof(Text)), "displayDuration", 3.5f);   // panels overlap
         EnemyHealth health = boss.GetComponent<EnemyHealth>();
         Host.Run(1.1f);
-        health.TakeDamage(30);
+        health.TakeDamage(60);   // past 75 and 50 % in one hit: one sequence, one shield
         health.TakeDamage(100);
         Assert.Equal(400, health.currentHealth);
         Assert.Equal(1, Count("Shield(Clone)"));
         Host.Run(1.05f);
         Assert.Equal(3, Object.FindObjectsOfType<EnemyAI>().Length);
         Assert.Equal("Minions!", Object.FindObjectOfType<Text>().text);
-        Host.Run(5f);
+        Host.Run(7f);
         Assert.Equal(5, Object.FindObjectsOfType<EnemyAI>().Length);
-        Assert.Equal(70, health.currentHealth);
+        Assert.Equal(40, health.currentHealth);
         Assert.Equal(0, Count("Shield(Clone)") + Count("Ui(Clone)"));
         Assert.False(boss.GetComponent<EnemyAI>().IsEnemyCasting());
+        health.TakeDamage(1);   // the 50 % threshold is still open
+        Assert.Equal(1, Count("Shield(Clone)"));
         Assert.Empty(Host.errors);
     }
 
@@ -368,6 +370,7 @@ public class EnemyAbilityTests
             () => Ab<EnemyAbilityStun>("stunEffekt", Fx("Boom", typeof(ParticleSystem)), "stunRadius", 3f, "stunDuration", 2f),
             () => Ab<EnemyAbilityExplosion>("explosionEffekt", Fx("Boom", typeof(ParticleSystem)), "percentDamageMultiplier", 1f, "damageRadius", 9f),
             () => Ab<EnemySpawnDotAbility>("dotEffekt", Fx("Boom", typeof(ParticleSystem), typeof(EnemyDotDamager)), "damageMultiplier", 1f, "explosionRadius", 3f, "duration", 2f),
+            () => Ab<EnemySpawnDotAbility>("dotEffekt", Fx("Boom", typeof(ParticleSystem), typeof(EnemyDotDamager)), "damageMultiplier", 1f, "explosionRadius", 3f, "duration", 2f, "allHerosTarget", true),
             () => Ab<EnemyAbilitySpawnEnemys>("enemyToSpawn", Enemy(null, prefab: true), "enemyCount", 2, "spawnRadius", 3f),
             () => Ab<EnemyAbilityWhirlwind>("spinDuration", 3f, "spinMoveSpeed", 5f, "damageMulitplier", 1f, "damageRadius", 10f, "castTime", 0.01f),
         };
