@@ -13,8 +13,8 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        string folder = Host.Reset(args.Length > 0 ? args[0] : null);
-        WriteLine($"persistentDataPath: {Application.persistentDataPath} (save files go into {folder})");
+        Host.Reset(args.Length > 0 ? args[0] : null);
+        WriteLine($"persistentDataPath: {Application.persistentDataPath} (the save files go into it)");
 
         // Assets: one item per equipment slot as default wear, the loot, the level, one enemy class.
         Equipment[] wear = Enum.GetValues<EquipmentSlot>().Select((s, i) => Asset<Equipment>("equipSlot", s, "name", "Plain " + s,
@@ -88,7 +88,7 @@ public static class Program
         // The player closes the game: the scripts save in OnDisable.
         Host.Quit();
         WriteLine("save files:");
-        foreach (string f in Directory.GetFiles(folder).Order())
+        foreach (string f in Directory.GetFiles(Application.persistentDataPath).Order())
             WriteLine($"  {Path.GetFileName(f)}: {new FileInfo(f).Length} bytes" + (f.Contains("PlayerData") ? ", exp " + File.ReadAllText(f) : ""));
     }
 

@@ -15,7 +15,7 @@ public class AllCharakterDataHolder : MonoBehaviour
 
     private CharakterData[] selectedChars = new CharakterData[2];
     private string dataPath;
-    private const string selectedCharsDataPath = "\\SelectedChars";
+    private const string selectedCharsDataPath = "/SelectedChars";
 
     public event OnHeroChanged onHeroChanged;
 

@@ -15,7 +15,7 @@ public class Inventory : MonoBehaviour
 
     private int gold;
     private string dataPath;
-    private const string inventoryDataPath = "\\Inventory";
+    private const string inventoryDataPath = "/Inventory";
 
     /// <summary>
     /// Loads in Awake, so items and gold are there before any Start reads them.

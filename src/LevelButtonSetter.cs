@@ -37,6 +37,11 @@ public class LevelButtonSetter : MonoBehaviour {
 
         GetComponent<Button>().onClick.AddListener(ChangeColor);
     }
+    private void OnDestroy()
+    {
+        // The level data outlives the scene, so a destroyed button stops listening to its reset.
+        levelData.OnReset -= TrytoUnlockNextLevels;
+    }
     public void SetCurrentLevelData()
     {
         LevelDescription description = FindObjectOfType<LevelDescription>();
@@ -97,6 +102,7 @@ public class LevelButtonSetter : MonoBehaviour {
         }
         else
         {
+            ResetColor();
 
             for (int i = 0; i < nextLevelButtons.Length; i++)
             {

@@ -32,7 +32,7 @@ public class LevelData : ScriptableObject
     {
         // The file name is the scene index, so two assets with the same levelToLoad share one save
         // file.
-        dataPath = Application.persistentDataPath + "\\" + levelToLoad.ToString();
+        dataPath = Application.persistentDataPath + "/" + levelToLoad.ToString();
         Load();
     }
 

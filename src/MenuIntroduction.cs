@@ -16,7 +16,7 @@ public class MenuIntroduction : MonoBehaviour
 
     [SerializeField] private GameObject equipItem;
     private string dataPath;
-    private string introDataPath = "\\IntroMenu";
+    private string introDataPath = "/IntroMenu";
     /// <summary>
     /// Index 0 is the intro level hint, index 1 is the equip item hint.
     /// </summary>
@@ -90,8 +90,12 @@ public class MenuIntroduction : MonoBehaviour
             FileStream file = File.Open(dataPath, FileMode.Open);
             BinaryReader reader = new BinaryReader(file);
             bool[] data = new bool[2];
-            data[0] = reader.ReadBoolean();
-            data[1] = reader.ReadBoolean();
+            // A file of any other size is ignored and the flags stay false.
+            if (file.Length == data.Length * sizeof(bool))
+            {
+                data[0] = reader.ReadBoolean();
+                data[1] = reader.ReadBoolean();
+            }
             reader.Close();
             introGotShown[0] = data[0];
             introGotShown[1] = data[1];

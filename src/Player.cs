@@ -27,10 +27,10 @@ public class Player : MonoBehaviour
     public event OnSkillPointsChange onSkillPointsChange;
 
     /// <summary>
-    /// Joined to persistentDataPath with no further separator, giving a path like "...\\PlayerData"
+    /// Joined to persistentDataPath with no further separator, giving a path like ".../PlayerData"
     /// followed by the character ID.
     /// </summary>
-    private const string playerDataPath = "\\PlayerData";
+    private const string playerDataPath = "/PlayerData";
 
     /// <summary>
     /// Order matters: load experience, derive level and total points, then subtract the points

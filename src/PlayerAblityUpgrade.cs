@@ -23,7 +23,7 @@ public abstract class PlayerAblityUpgrade : ScriptableObject
     
 
     private string dataPath;
-    private string upgradeDataPath = "\\Upgrade";
+    private string upgradeDataPath = "/Upgrade";
 
 
     public abstract void Initialize(PlayerAbility ability, PlayerAbilityCaster caster);
@@ -34,9 +34,9 @@ public abstract class PlayerAblityUpgrade : ScriptableObject
 
     void OnEnable()
     {
-        // Path uses the instance ID plus name; if the ID differs between sessions, the saved level
-        // is not found again.
-        dataPath = GetInstanceID().ToString() + aName;
+        // Path uses the asset name plus aName, both the same in every session, so the saved level
+        // is found again.
+        dataPath = name + aName;
         dataPath = Application.persistentDataPath + upgradeDataPath + dataPath;
         Load();
     }

@@ -27,10 +27,10 @@ public class SetMixers : MonoBehaviour
     float musicVol = -10;
 
     private string dataPath;
-    private string musicDataPath = "\\Music";
+    private string musicDataPath = "/Music";
 
     private string qualityDataPath;
-    private string qualityDataPathEnding = "\\Quality";
+    private string qualityDataPathEnding = "/Quality";
     int currentQualityIndex;
     const int normalQualityIndex = 0;
 

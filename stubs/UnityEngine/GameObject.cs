@@ -51,6 +51,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed) throw new InvalidOperationException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (active == value) return;
             List<GameObject> before = Host.LiveTree(this);
             active = value;

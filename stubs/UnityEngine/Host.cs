@@ -49,7 +49,7 @@ namespace UnityEngine
             Object.nextInstanceId = 0;
             Random.InitState(0);
             folder = Directory.CreateDirectory(folder ?? Directory.CreateTempSubdirectory("game").FullName).FullName;
-            Application.persistentDataPath = Path.Combine(folder, "save");
+            Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(folder, "save")).FullName;
             return folder;
         }
 

@@ -124,6 +124,7 @@ public class MenuTests
         World.Asset<PlayerAbilityUpgradeSpecial>().upgradeLevel = 2;
         Host.Quit();
         World.New(folder);
+        World.Obj("Menu");   // made first this run, so the upgrade gets another instance ID
         PlayerAblityUpgrade upgrade = World.Asset<PlayerAbilityUpgradeSpecial>();
         Assert.Equal(2, upgrade.upgradeLevel);
         upgrade.ResetUpgrade();
@@ -308,6 +309,7 @@ public class MenuTests
         Host.Click(battle);
         Host.Run(0.12f);
         Assert.Equal(2, Host.loadedScene);
+        levels[0].Reset();   // the unloaded buttons no longer listen to the level data
         Assert.Empty(Host.errors);
     }
 
@@ -338,6 +340,8 @@ public class MenuTests
         inv.Add(sword);
         levels[1].UnlockLevel();
         Host.Quit();
+        // The files land inside persistentDataPath, whatever the platform's path separator.
+        Assert.All(new[] { "IntroMenu", "Inventory", "2" }, f => Assert.True(File.Exists(World.SaveFile(f))));
         World.New(folder);
         Menu();
         Assert.Equal(new[] { false, true }, new[] { introHint.activeSelf, equipHint.activeSelf });

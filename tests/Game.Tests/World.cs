@@ -42,5 +42,5 @@ public static class World
         foreach (GameObject go in objects) go.SetActive(true);
     }
 
-    public static string SaveFile(string name) { return Application.persistentDataPath + "\\" + name; }
+    public static string SaveFile(string name) { return Application.persistentDataPath + "/" + name; }
 }
