@@ -49,10 +49,12 @@ public class EquipmentManager : MonoBehaviour
             .Length;
         // One slot per EquipmentSlot name, so enum values are used directly as indexes.
         currentEquipment = new Equipment[elementCount];
+        // Set up before equipping, which plays the error sound for an item above the hero level;
+        // only once, as ResetHeroEquipment reruns Start.
+        if (errorAudioSource == null) SetupHeroLevelToLowAudio();
         // Defaults are equipped first so slots not found in the save still hold something.
         EquipAllDefault();
         Load();
-        SetupHeroLevelToLowAudio();
     }
 
     private void SetupHeroLevelToLowAudio()
@@ -152,7 +154,7 @@ public class EquipmentManager : MonoBehaviour
     public void Save()
     {
         var file = File.Create(dataPath);
-        var writer = new BinaryWriter(file);
+        using var writer = new BinaryWriter(file);
         var equipmentData = new List<EquipmentData>();
         for (int i = 0; i < currentEquipment.Length; i++)
         {
@@ -176,7 +178,7 @@ public class EquipmentManager : MonoBehaviour
         if (File.Exists(dataPath))
         {
             var file = File.Open(dataPath, FileMode.Open);
-            var reader = new BinaryReader(file);
+            using var reader = new BinaryReader(file);
             var equipmentData = new List<EquipmentData>();
             var count = reader.ReadInt32();
             for (int i = 0; i < count; i++)

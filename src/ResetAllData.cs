@@ -48,7 +48,8 @@ public class ResetAllData : MonoBehaviour {
 
     private void ResetPlayerSpecificData()
     {
-        // Hides the menu heroes so the copies spawned below are not shown next to them.
+        // Hides the menu heroes so the copies spawned below are not shown next to them; they are
+        // spawned anew after the reset.
         PlayerSpawnerUI.instance.DisableAllChars();
         for (int i = 0; i < chars.Length; i++)
         {
@@ -86,8 +87,11 @@ public class ResetAllData : MonoBehaviour {
 
                 //Reset Level
                 player.ResetEverthing();
+                Destroy(charakter);
             }
         }
+        // The hidden menu heroes still hold the old data; fresh ones load the reset data.
+        PlayerSpawnerUI.instance.SetSelectedChar(AllCharakterDataHolder.instance.GetSelectedChars());
     }
     private void ResetInventoryData()
     {

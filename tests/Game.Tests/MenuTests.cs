@@ -152,13 +152,15 @@ public class MenuTests
         Assert.Same(defaults[4], equipment.GetEquipment(EquipmentSlot.Weapon));
         Assert.Equal(new Item[] { sword }, inv.items);
         Assert.Equal(12, power.GetValue());
+        equipment.ResetHeroEquipment();   // reruns Start, which sets up the error sound only once
+        Assert.Single(hero.GetComponents<AudioSource>());
         Assert.Empty(Host.errors);
     }
 
     [Fact]
     public void Equip_ItemAboveTheHeroLevelGoesBackWithTheErrorTextAndSound()
     {
-        World.New();
+        string folder = World.New();
         Exp(100);
         Menu();
         Player hero = Hero();
@@ -170,6 +172,16 @@ public class MenuTests
         Assert.Equal(new[] { errorSound }, Host.Played(hero.GetComponent<AudioSource>()));
         Host.Run(3.1f);
         Assert.Null(Object.FindObjectOfType<Canvas>());
+        inv.Add(sword);
+        sword.Use();
+        Host.Quit();
+        World.New(folder);
+        Exp(0);   // the saved sword is now above the hero level: at startup it goes back too
+        Menu();
+        hero = Hero();
+        Assert.Same(defaults[4], hero.GetComponent<EquipmentManager>().GetEquipment(EquipmentSlot.Weapon));
+        Assert.Equal(new Item[] { crown, sword }, inv.items);
+        Assert.Equal(new[] { errorSound }, Host.Played(hero.GetComponent<AudioSource>()));
         Assert.Empty(Host.errors);
     }
 
@@ -414,6 +426,10 @@ public class MenuTests
         Assert.True(levelButtons[1].gameObject.activeSelf);
         reset.ResetEveryThing();
         Assert.False(levelButtons[1].gameObject.activeSelf);
+        Host.Step();
+        // No spawned copy is left, and the menu heroes show the reset and keep it on quit.
+        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
+        Assert.Equal(0, Hero().GetPlayerLevel());
         Host.Quit();
         World.New(folder);
         Menu();
