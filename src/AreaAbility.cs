@@ -50,8 +50,8 @@ public class AreaAbility : Ability
 
     private int CalculateRadius()
     {
-        // The radius bonus applies only at exactly levelToIncreaseRadius, not at higher levels.
-        if (abilityLevel == levelToIncreaseRadius)
+        // The radius bonus applies from levelToIncreaseRadius on.
+        if (abilityLevel >= levelToIncreaseRadius)
         {
             return explosionRadius + radiusIncreas;
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -38,6 +39,7 @@ public class AreaAbilityCast : MonoBehaviour
         // The effect radius and the damage sphere use the same explosionRadius, so what is shown
         // matches what is hit.
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, explosionRadius); //Checkt die Colliders in einem Radius
+        List<Rigidbody> hitBodies = new List<Rigidbody>();
         for (int i = 0; i < hitColliders.Length; i++)
         {
             if (hitColliders[i].isTrigger)
@@ -46,10 +48,12 @@ public class AreaAbilityCast : MonoBehaviour
             }
 
             Rigidbody rigidbody = hitColliders[i].GetComponent<Rigidbody>();
-            if (!rigidbody)
+            // A rigidbody with several colliders in range is hit once.
+            if (!rigidbody || hitBodies.Contains(rigidbody))
             {
                 continue;
             }
+            hitBodies.Add(rigidbody);
 
             EnemyHealth enemyHealth = rigidbody.GetComponent<EnemyHealth>();
 

@@ -79,6 +79,7 @@ public class HealAuraCaster : EnemyAbilityCaster
     private void CastOverlapSphere()
     {
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, healRadius);
+        List<Rigidbody> hitBodies = new List<Rigidbody>();
         for (int i = 0; i < hitColliders.Length; i++)
         {
             //Make sure the hit objeckt is not a trigger
@@ -89,10 +90,12 @@ public class HealAuraCaster : EnemyAbilityCaster
 
             //Finds the rigidbody of the hit object
             Rigidbody allyEnemy = hitColliders[i].GetComponent<Rigidbody>();
-            if (!allyEnemy)
+            // A rigidbody with several colliders in range is healed once.
+            if (!allyEnemy || hitBodies.Contains(allyEnemy))
             {
                 continue;
             }
+            hitBodies.Add(allyEnemy);
 
             //Find enemy health component for the match
             EnemyHealth enemyHealth = allyEnemy.GetComponent<EnemyHealth>();

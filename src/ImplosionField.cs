@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class ImplosionField : MonoBehaviour
@@ -55,6 +56,7 @@ public class ImplosionField : MonoBehaviour
         if (timer > pulsTime)
         {
             Collider[] hitColliders = Physics.OverlapSphere(transform.position, implosionRadius, shootAble);
+            List<Rigidbody> hitBodies = new List<Rigidbody>();
             for (int i = 0; i < hitColliders.Length; i++)
             {
                 Collider c = hitColliders[i];
@@ -65,10 +67,12 @@ public class ImplosionField : MonoBehaviour
 
                 Rigidbody r_body = c.GetComponent<Rigidbody>();
 
-                if (r_body == null)
+                // A rigidbody with several colliders in range is pulsed once.
+                if (r_body == null || hitBodies.Contains(r_body))
                 {
                     continue;
                 }
+                hitBodies.Add(r_body);
 
                 Transform r_trans = r_body.transform;
 

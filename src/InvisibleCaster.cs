@@ -13,10 +13,9 @@ public class InvisibleCaster : MonoBehaviour
 
     private Renderer[] playerSkinnedRenderes;
     /// <summary>
-    /// Holds at most eight original materials, so a player with more skinned renderers overflows
-    /// this array in Start.
+    /// The original materials, one for each skinned renderer; sized in Start.
     /// </summary>
-    private Material[] playerAddedMaterial = new Material[8];
+    private Material[] playerAddedMaterial;
 
     [HideInInspector] public float invisDuration;
     [HideInInspector] public bool isInvis;
@@ -38,6 +37,7 @@ public class InvisibleCaster : MonoBehaviour
         speedmanager = GetComponentInParent<SetMovementSpeed>();
         isInvis = false;
         playerSkinnedRenderes = GetComponentInParent<Rigidbody>().GetComponentsInChildren<SkinnedMeshRenderer>();
+        playerAddedMaterial = new Material[playerSkinnedRenderes.Length];
         for (int i = 0; i < playerSkinnedRenderes.Length; i++)
         {
             // Reading .material creates per-renderer instances, and these are what gets put back

@@ -19,7 +19,7 @@ public class PlayerAbilityInvisibleCaster : PlayerAbilityCaster
     public float aditionalMovespeedInPercent;
 
     // Material which is the character material and shown when player is visible
-    private Material[] playerAddedMaterial = new Material[8];
+    private Material[] playerAddedMaterial;
 
     private Renderer[] playerSkinnedRenderes;
 
@@ -53,6 +53,7 @@ public class PlayerAbilityInvisibleCaster : PlayerAbilityCaster
         speedmanager = GetComponentInParent<SetMovementSpeed>();
         isInvis = false;
         playerSkinnedRenderes = GetComponentInParent<Rigidbody>().GetComponentsInChildren<SkinnedMeshRenderer>();
+        playerAddedMaterial = new Material[playerSkinnedRenderes.Length];
 
         for (int i = 0; i < playerSkinnedRenderes.Length; i++)
         {

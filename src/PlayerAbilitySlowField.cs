@@ -62,9 +62,9 @@ public class PlayerAbilitySlowField : PlayerAbility
     }
     public override string GetMainStat()
     {
-        // Combines the slow at stats[0] with the base amount of stats[2] as seconds. Like the
-        // other lines, it reads by position, not by name.
-        string mainStat = Constants.SLOW + ": " + startHighlighter + stats[0].GetBaseAmount().ToString() + endHighlighter + "% for " + startHighlighter + stats[2].GetBaseAmount().ToString() + endHighlighter + " seconds";
+        // Combines the slow at stats[0] with half the base amount of stats[2] as seconds, as the
+        // slow lasts half the field duration. Like the other lines, it reads by position, not by name.
+        string mainStat = Constants.SLOW + ": " + startHighlighter + stats[0].GetBaseAmount().ToString() + endHighlighter + "% for " + startHighlighter + (stats[2].GetBaseAmount() / 2).ToString() + endHighlighter + " seconds";
 
         return mainStat;
     }

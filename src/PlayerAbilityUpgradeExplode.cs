@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -62,16 +63,18 @@ public class PlayerAbilityUpgradeExplode : PlayerAbilityUpgradeSpecial
         explosion.GetComponent<ParticleSystem>().Play();
 
         Collider[] colliders = Physics.OverlapSphere(position, explosionRadius);
+        List<Rigidbody> hitBodies = new List<Rigidbody>();
         for (int i = 0; i < colliders.Length; i++)
         {
             // Triggers are skipped so only solid colliders take damage.
             if (colliders[i].isTrigger) continue;
 
+            // A rigidbody with several colliders in range is hit once.
             Rigidbody rb = colliders[i].GetComponent<Rigidbody>();
-            if (!rb) continue;
+            if (!rb || hitBodies.Contains(rb)) continue;
+            hitBodies.Add(rb);
 
-            // Health is read from the rigidbody's object, so compound colliders on child objects
-            // still reach the enemy once each collider is counted.
+            // Health is read from the rigidbody's object.
             EnemyHealth enemyHealth = rb.GetComponent<EnemyHealth>();
             if (!enemyHealth) continue;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -46,14 +47,16 @@ public class PlayerAreaAblityCaster : PlayerAbilityCaster
         GameObject novaGameobj = Instantiate(novaEffekt, this.transform.position, this.transform.rotation);
         SetAbilityEffektRadius(novaGameobj);
         novaGameobj.GetComponent<ParticleSystem>().Play();
-        // Only non-trigger colliders whose Rigidbody object has EnemyHealth take damage. Each such
-        // collider counts, so an enemy with several is hit once per collider.
+        // Only non-trigger colliders whose Rigidbody object has EnemyHealth take damage, once per
+        // Rigidbody however many of its colliders are in range.
         Collider[] colliders = Physics.OverlapSphere(transform.position, explosionRadius);
+        List<Rigidbody> hitBodies = new List<Rigidbody>();
         for (int i = 0; i < colliders.Length; i++)
         {
             if (colliders[i].isTrigger == true) { continue; }
             Rigidbody rb = colliders[i].GetComponent<Rigidbody>();
-            if (!rb) { continue; }
+            if (!rb || hitBodies.Contains(rb)) { continue; }
+            hitBodies.Add(rb);
             EnemyHealth enemyHealth = rb.GetComponent<EnemyHealth>();
             if (!enemyHealth) { continue; }
             enemyHealth.TakeDamage(CalculateDamage());

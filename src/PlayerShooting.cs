@@ -63,5 +63,9 @@ public class PlayerShooting : MonoBehaviour
 
             gunLine.SetPosition(1, shootHit.point);
         }
+        else
+        {
+            gunLine.SetPosition(1, shootRay.origin + shootRay.direction * range);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 //Wird auch auf dem Prefab bearbeitet was gespawnt wird
@@ -18,6 +19,7 @@ public class ProjektileAbilityDamage : MonoBehaviour
         if (!other.GetComponent<Collider>().isTrigger)
         {
             Collider[] hitColliders = Physics.OverlapSphere(other.transform.position, explosionRadius);
+            List<Rigidbody> hitBodies = new List<Rigidbody>();
             for (int i = 0; i < hitColliders.Length; i++)
             {
                 if (hitColliders[i].isTrigger)
@@ -26,10 +28,12 @@ public class ProjektileAbilityDamage : MonoBehaviour
                 }
 
                 Rigidbody rigidbody = hitColliders[i].GetComponent<Rigidbody>();
-                if (!rigidbody)
+                // A rigidbody with several colliders in range is hit once.
+                if (!rigidbody || hitBodies.Contains(rigidbody))
                 {
                     continue;
                 }
+                hitBodies.Add(rigidbody);
 
                 EnemyHealth enemyHealth = rigidbody.GetComponent<EnemyHealth>();
 

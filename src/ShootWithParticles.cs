@@ -139,7 +139,10 @@ public class ShootWithParticles : MonoBehaviour
 
     void Shoot() //called in update
     {
-        playerAgent.transform.LookAt(targedEnemyTransform.position);
+        // Flattened to the hero's height, as in Update, so the hero does not tilt.
+        Vector3 enemyPosition = targedEnemyTransform.position;
+        enemyPosition.y = playerAgent.transform.position.y;
+        playerAgent.transform.LookAt(enemyPosition);
         nextFire = Time.time + shootRate;
 
         anim.SetTrigger("AutoAttack");

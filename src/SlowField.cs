@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -67,6 +68,7 @@ public class SlowField : MonoBehaviour
         if (timer > 1f)
         {
             Collider[] hitColliders = Physics.OverlapSphere(transform.position, slowRadius, shootAble);
+            List<Rigidbody> hitBodies = new List<Rigidbody>();
             for (int i = 0; i < hitColliders.Length; i++)
             {
                 Collider c = hitColliders[i];
@@ -77,10 +79,12 @@ public class SlowField : MonoBehaviour
 
                 Rigidbody r_body = c.GetComponent<Rigidbody>();
 
-                if (r_body == null)
+                // A rigidbody with several colliders in range is pulsed once.
+                if (r_body == null || hitBodies.Contains(r_body))
                 {
                     continue;
                 }
+                hitBodies.Add(r_body);
 
                 // Enemies are slowed even when they have no EnemyHealth; damage is only applied
                 // after the slow.

@@ -94,9 +94,12 @@ public class AbilityTests
     public void L10_InvisibleHidesTheHeroSpeedsItUpAndConfusesTheChasingEnemyForItsDuration()
     {
         Material invis = new Material();
-        Button b = Setup(Ab<PlayerAbilityInvisible>("Duration 3 Movespeed 50", "invisMaterial", invis, "invisBlendSpeed", 2.5f));
+        PlayerAbility a = Ab<PlayerAbilityInvisible>("Duration 3 Movespeed 50", "invisMaterial", invis, "invisBlendSpeed", 2.5f);
+        hero = Hero(40, a);
+        Renderer body = Bodies(8);
+        Button b = Button(a);
+        Host.Step();
         EnemyHealth enemy = Enemy(0, 10, Melee(22f));
-        Renderer body = hero.GetComponentInChildren<SkinnedMeshRenderer>();
         Host.Run(0.5f);
         Vector3 chased = enemy.transform.position;
         Assert.True(chased.z < 9.5f);   // the enemy has taken the hero
@@ -119,6 +122,7 @@ public class AbilityTests
         for (int i = 0; i < 2; i++) Ps(World.Obj("Shot", volley)).gameObject.With<ProjektileAbilityDamage>();
         Button b = Setup(Ab<PlayerAbilityProjetile>("Damage 200 Radius 3 Projectiles 1", "projektilePrefab", volley));
         EnemyHealth hit = Enemy(0, 6), beside = Enemy(2, 7), away = Enemy(6, 6);
+        beside.gameObject.AddComponent<BoxCollider>();   // a second collider: still one hit
         Assert.Single(hero.GetComponentsInChildren<ProjektileAbilityDamage>());   // one projectile kept
 
         Host.Click(b);
@@ -138,6 +142,7 @@ public class AbilityTests
         field.With<SlowField>("shootAble", (LayerMask)LayerMask.GetMask("Enemy"), "charID", CharakterID.Fire, "slowEffektEffekt", Pf("Frost"));
         Button b = Setup(Ab<PlayerAbilitySlowField>("Slow 50 Radius 4 Duration 3.7 Damage 25", "prefabToSpawn", field));
         EnemyHealth enemy = Enemy(0, 3, Melee(0f));
+        enemy.gameObject.AddComponent<BoxCollider>();   // a second collider: still one hit a pulse
         NavMeshAgent agent = enemy.GetComponent<NavMeshAgent>();
 
         Cast(b, 0, 3);
@@ -246,6 +251,7 @@ public class AbilityTests
         };
         foreach (Ability a in abilities) a.Initialize(w);
         EnemyHealth byNova = Enemy(0, -3.5f), onBeam = Enemy(5, 0), ahead = Enemy(0, 6);
+        byNova.gameObject.AddComponent<BoxCollider>();   // a second collider: still one hit
         Host.Step();
 
         foreach (Ability a in abilities) a.TriggerAbility();
@@ -267,7 +273,7 @@ public class AbilityTests
         Ability random = World.Asset<RandomProjectileAbility>("projectileCount", 3, "projectileForce", 100, "projectile", bolt.With<Rigidbody>());
         invisible.Initialize(w);
         random.Initialize(w);
-        Renderer body = hero.GetComponentInChildren<SkinnedMeshRenderer>();
+        Renderer body = Bodies(8);
         Host.Run(0.2f);
 
         invisible.TriggerAbility();
@@ -298,7 +304,7 @@ public class AbilityTests
             "neededLevelToCalculateDuration", 15, "durationPerLevel", 0.5f, "durationAtMaxLevel", 2f);
         Assert.Equal(5.5f, Init<LaserLineCaster>(line).abilityDuration);   // the needed level counts, plus the level-15 bonus
         AreaAbility area = World.Asset<AreaAbility>("abilityLevel", 4, "explosionRadius", 2, "levelToIncreaseRadius", 3, "radiusIncreas", 2);
-        Assert.Equal(2, Init<AreaAbilityCast>(area).explosionRadius);   // the radius bonus only at exactly its level
+        Assert.Equal(4, Init<AreaAbilityCast>(area).explosionRadius);   // the radius bonus stays above its level
     }
 
     // ---- scene helpers: ground, main camera looking down and the ability info screen in every scene ----
@@ -366,6 +372,13 @@ public class AbilityTests
         World.Obj("Body", h).With<SkinnedMeshRenderer>("sharedMaterial", new Material());
         World.Go(h);
         return h;
+    }
+
+    // More skinned bodies on the hero (more than eight in all); gives the last.
+    private Renderer Bodies(int n)
+    {
+        for (int i = 0; i < n; i++) World.Obj("Body", hero).With<SkinnedMeshRenderer>("sharedMaterial", new Material());
+        return hero.GetComponentsInChildren<SkinnedMeshRenderer>().Last();
     }
 
     private GameObject Weapon() { return hero.GetComponentInChildren<WeaponMarker>().gameObject; }

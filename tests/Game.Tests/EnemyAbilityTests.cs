@@ -92,6 +92,7 @@ public class EnemyAbilityTests
         EnemyHealth caster = Enemy(Ab<EnemyAbilityHealAura>("healAura", Fx("Aura", typeof(ParticleSystem)),
             "percentageHealOfPower", 0.5f, "healEverySecond", 1f, "healRadius", 5f)).GetComponent<EnemyHealth>();
         EnemyHealth ally = Enemy(null, At(0, 3)).GetComponent<EnemyHealth>();
+        ally.gameObject.AddComponent<BoxCollider>();   // a second collider: still one heal
         Host.Step();
         ally.TakeDamage(50);
         Until(() => ally.currentHealth > 50);

@@ -150,6 +150,7 @@ public class HeroTests
         New();
         Level(Nova(100, 0, Up(Dmg, 25, 2), Boom(true, 50), Boom(false, 20)));
         EnemyHealth enemy = Enemy(0, 3);
+        enemy.gameObject.AddComponent<BoxCollider>();   // a second collider: still one hit each
         Host.Run(0.2f);
         Assert.True(Host.Click(Btn(0, 0).abilityButton));
         Assert.Equal(100 - 15 - 45 - 6, enemy.currentHealth);
@@ -168,8 +169,8 @@ public class HeroTests
         PlayerShooting shooting = gun.With<PlayerShooting>();
         World.Go(gun);
         EnemyHealth plain = Enemy(0, 3), first = Enemy(0, 6, 9), behind = Enemy(0, 8, 9), far = Enemy(12, 0, 9);
-        shooting.Shoot(Vector3.forward);
         shooting.Shoot(Vector3.right);
+        shooting.Shoot(Vector3.forward);
         Assert.Equal(new[] { 100, 80, 100, 100 }, new[] { plain, first, behind, far }.Select(e => e.currentHealth));
         Assert.True(line.enabled);
         Assert.Equal(new Vector3(0, 1, 5.5f), line.GetPosition(1));
