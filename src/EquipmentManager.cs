@@ -31,7 +31,7 @@ public class EquipmentManager : MonoBehaviour
     private Player myPlayer;
     private Inventory inventory;
     private string dataPath;
-    private const string equipmentDataPath = "\\Equipment";
+    private const string equipmentDataPath = "/Equipment";
 
 
     public event OnEquipmentChanged onEquipmentChanged;

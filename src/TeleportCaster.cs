@@ -111,6 +111,7 @@ public class TeleportCaster : MonoBehaviour
         novaGameObj.GetComponent<ParticleSystem>().Play();    //spielt das Nova Effekt ab
 
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, explosionRadius); //Checkt die Colliders in einem Radius
+        List<Rigidbody> hitBodies = new List<Rigidbody>();
         for (int i = 0; i < hitColliders.Length; i++)
         {
             if (hitColliders[i].isTrigger)
@@ -119,10 +120,12 @@ public class TeleportCaster : MonoBehaviour
             }
 
             Rigidbody rigidbody = hitColliders[i].GetComponent<Rigidbody>();
-            if (!rigidbody)
+            // A rigidbody with several colliders in range is hit once.
+            if (!rigidbody || hitBodies.Contains(rigidbody))
             {
                 continue;
             }
+            hitBodies.Add(rigidbody);
 
             EnemyHealth enemyHealth = rigidbody.GetComponent<EnemyHealth>();
 

@@ -76,6 +76,7 @@ public class AbilityTests
         Button b = Setup(Ab<PlayerAbilityImplosion>("Duration 2 Radius 5 Damage 50", "prefabToSpawn", field));
         EnemyHealth near = Enemy(3, 6), far = Enemy(0, 12), otherLayer = Enemy(-3, 6);
         otherLayer.gameObject.layer = 0;
+        near.gameObject.AddComponent<BoxCollider>();   // a second collider: still one hit a pulse
 
         Cast(b, 0, 6);
         Host.Step();
@@ -210,6 +211,7 @@ public class AbilityTests
         };
         foreach (Ability a in abilities) a.Initialize(w);
         EnemyHealth atStart = Enemy(2, 0), atLanding = Enemy(6, 4), away = Enemy(-6, 0);
+        atStart.gameObject.AddComponent<BoxCollider>();   // a second collider: still one hit
         Host.Step();
 
         for (int i = 0; i < 3; i++)
