@@ -287,14 +287,17 @@ public class EnemyAI : MonoBehaviour
         if(myState != State.casting)
         {
             myState = State.confused;
-            // Can run from SetTarget before Start has cached the agent, for example during
-            // AddComponents.
+            // Can run from SetTarget before Start has cached the agent and the attack, for example
+            // during AddComponents; an attack not cached yet has not started, so nothing is stopped.
             if(agent == null)
             {
                 agent = GetComponent<NavMeshAgent>();
             }
             agent.enabled = false;
-            enemyAttack.StopAttacking();
+            if(enemyAttack != null)
+            {
+                enemyAttack.StopAttacking();
+            }
             yield return new WaitForSeconds(invisDuration);
             // Afterwards Update picks attack or chase again because the state is no longer
             // confused.
@@ -330,9 +333,9 @@ public class EnemyAI : MonoBehaviour
 
         enemyAttack.StopAttacking();
 
-        // Ends on its own once in range, but the state stays chasing until Update starts another
-        // routine.
-        while (!inAttackRange)
+        // Ends on its own once in range with a clear path, but the state stays chasing until Update
+        // starts another routine.
+        while (!inAttackRange || !enemyAttack.PathIsClear())
         {
             agent.SetDestination(selectedTarget.transform.position);
             yield return new WaitForEndOfFrame();

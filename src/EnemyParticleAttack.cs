@@ -105,8 +105,8 @@ public class EnemyParticleAttack : EnemyAttack
     }
 
     /// <summary>
-    /// Also re-aims the shooter as a side effect; only colliders tagged "Wall" block, other
-    /// obstacles do not.
+    /// Also re-aims the shooter as a side effect; only colliders tagged "Wall" between the shooter
+    /// and the target block, other obstacles do not.
     /// </summary>
     public override bool PathIsClear()
     {
@@ -122,7 +122,7 @@ public class EnemyParticleAttack : EnemyAttack
 
         RaycastHit[] hits;
 
-        hits = Physics.RaycastAll(shooterTransform.position, shooterTransform.forward, attackRange);
+        hits = Physics.RaycastAll(shooterTransform.position, shooterTransform.forward, Vector3.Distance(shooterTransform.position, targetPosition));
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i].collider.CompareTag("Wall"))

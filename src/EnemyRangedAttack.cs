@@ -78,9 +78,9 @@ public class EnemyRangedAttack : EnemyAttack
         if (enemyHealth.IsEnemyDead()) { return; }
         enemyAI.isAttacking = false;
         agent.speed = agentDefaultSpeed;
-        // The projectile is parented to the muzzle, so it spawns at the muzzle's position and
-        // rotation.
-        GameObject projectileInstance = Instantiate(projectile, projectileStart) as GameObject;
+        // The projectile spawns at the muzzle's position and rotation but is not parented to it, so
+        // it flies on its own whatever the enemy does.
+        GameObject projectileInstance = Instantiate(projectile, projectileStart.position, projectileStart.rotation) as GameObject;
         // projectileForce is applied as a single force impulse, so the launch speed also depends
         // on the projectile's Rigidbody mass.
         projectileInstance.GetComponent<Rigidbody>().AddForce(projectileStart.forward * projectileForce);
@@ -109,8 +109,8 @@ public class EnemyRangedAttack : EnemyAttack
     }
 
     /// <summary>
-    /// Returns false if any "Wall" collider lies within attackRange along the aimed ray, whatever
-    /// lies in front of it.
+    /// Returns false if any "Wall" collider lies on the aimed ray between the muzzle and the target,
+    /// whatever lies in front of it.
     /// </summary>
     public override bool PathIsClear()
     {
@@ -128,7 +128,7 @@ public class EnemyRangedAttack : EnemyAttack
 
         RaycastHit[] hits;
 
-        hits = Physics.RaycastAll(projectileStart.position, projectileStart.forward, attackRange);
+        hits = Physics.RaycastAll(projectileStart.position, projectileStart.forward, Vector3.Distance(projectileStart.position, targetPosition));
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i].collider.CompareTag("Wall"))

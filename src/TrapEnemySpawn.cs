@@ -51,7 +51,7 @@ public class TrapEnemySpawn : MonoBehaviour
         // Random.Range with int arguments excludes the upper bound, so with 4 prefabs this yields
         // 1 to 3 enemies.
         var randomEnemysToSpawn = Random.Range(1, enemysToSpawn.Length);
-        for (var i = 0; i < randomEnemysToSpawn; i++)
+        for (var i = 0; i < randomEnemysToSpawn && spawns.Count > 0; i++)
         {
             // The enemy prefab is picked independently each time, so the same prefab can appear
             // more than once.
@@ -64,8 +64,7 @@ public class TrapEnemySpawn : MonoBehaviour
             enemyChar.SetLevel(enemyLevel);
             enemyChar.AddCompononetsFromEnemy();
             SetRandomPlayerAsTarget(enemyChar);
-            // Removing the used point shrinks the pool; the enemy count must not exceed the number
-            // of spawn points.
+            // Removing the used point shrinks the pool; spawning stops once every point is used.
             spawns.RemoveAt(randomSpawnIndex);
         }
     }

@@ -102,9 +102,15 @@ public class EnemyTests
         Host.Step(5);
         Assert.Equal(90, Hp(hero));
         invis.TriggerAbility();
+        // A spawned enemy aimed at the invisible hero before its Start is confused as well.
+        GameObject fresh = Enemy(Cls<MeeleClass>(), new Vector3(0, 0, -10));
+        World.Go(fresh);
+        fresh.GetComponent<EnemyCharacter>().AddCompononetsFromEnemy();
+        fresh.GetComponent<EnemyAI>().SetTarget(hero, true);
         Host.Run(1.9f);
         Assert.Equal(90, Hp(hero));
         Assert.False(e.GetComponent<NavMeshAgent>().enabled);
+        Assert.False(fresh.GetComponent<NavMeshAgent>().enabled);
         Host.Run(0.3f);
         Assert.Equal(80, Hp(hero));
         Assert.Empty(Host.errors);
@@ -173,23 +179,27 @@ public class EnemyTests
     public void E4_RangedProjectileFliesIntoHeroAndAWallBlocksTheShot()
     {
         GameObject hero = Level(0, new Vector3(0, 0, 8))[0];
+        // A wall behind the hero does not block the shot.
+        World.Go(Wall(new Vector3(0, 1, 9.5f)));
         GameObject e = Placed(Cls<RangedClass>("projectile", Bolt(), "attackRange", 10f), Vector3.zero);
         Host.Step(5);
         Assert.Equal(100, Hp(hero));
         Assert.NotNull(Object.FindObjectOfType<ProjectileDamage>());
+        // The bolt in flight does not follow the enemy's moves.
+        e.transform.position = new Vector3(3, 0, 0);
         Host.Run(0.5f);
         Assert.Equal(90, Hp(hero));
         Assert.Single(Host.Played(e.GetComponent<AudioSource>()));
         Assert.Null(Object.FindObjectOfType<ProjectileDamage>());
 
         hero = Level(0, new Vector3(0, 0, 8))[0];
-        GameObject wall = World.Obj("Wall", tag: "Wall", position: new Vector3(0, 1, 4));
-        wall.With<BoxCollider>("size", new Vector3(4, 2, 0.5f));
-        World.Go(wall);
+        World.Go(Wall(new Vector3(0, 1, 6)));
         e = Placed(Cls<RangedClass>("projectile", Bolt(), "attackRange", 10f), Vector3.zero);
         Host.Run(2f);
         Assert.DoesNotContain("Attack", Host.Triggers(e.GetComponent<Animator>()));
         Assert.Equal(100, Hp(hero));
+        // In range but blocked, it walks on toward the hero.
+        Assert.True(Dist(e, hero) < 5f);
         Assert.Empty(Host.errors);
     }
 
@@ -197,6 +207,8 @@ public class EnemyTests
     public void E5_ParticleAttackEventPlaysTheSpellThatHitsTheHero()
     {
         GameObject hero = Level(0, new Vector3(0, 0, 8))[0];
+        // A wall behind the hero does not block the spell.
+        World.Go(Wall(new Vector3(0, 1, 9.5f)));
         GameObject e = Placed(Cls<CasterClass>("particleSystem", Spell(), "damageMultiplier", 1.5f, "attackRange", 10f), Vector3.zero);
         Host.Step(5);
         Assert.Equal(85, Hp(hero));
@@ -344,6 +356,16 @@ public class EnemyTests
         Assert.InRange(trapped.Length, 1, 2);
         Assert.All(trapped, a => Assert.Contains(a.selectedTarget, heroes));
         Assert.Empty(Host.errors);
+
+        // 4 prefabs, 2 points: the seeded roll of 3 enemies fills both points and stops.
+        Level(1, new Vector3(0, 0, 40));
+        trap = World.Obj("Trap", position: new Vector3(0, 0, 40));
+        trap.With<TrapEnemySpawn>("enemysToSpawn", Enumerable.Range(0, 4).Select(i => Enemy(Cls<MeeleClass>(), default, prefab: true)));
+        for (int i = 0; i < 2; i++) World.Obj("S", trap, position: new Vector3(i * 3, 0, 45)).With<TrapSpawnPoint>();
+        World.Go(trap);
+        Host.Step(2);
+        Assert.Equal(2, Object.FindObjectsOfType<EnemyAI>().Length);
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
@@ -453,6 +475,13 @@ public class EnemyTests
         GameObject p = World.Obj("Bolt", prefab: true);
         p.With<Rigidbody>(); p.With<SphereCollider>("isTrigger", true, "radius", 0.2f); p.With<ProjectileDamage>();
         return p;
+    }
+
+    static GameObject Wall(Vector3 at)
+    {
+        GameObject w = World.Obj("Wall", tag: "Wall", position: at);
+        w.With<BoxCollider>("size", new Vector3(4, 2, 0.5f));
+        return w;
     }
 
     static GameObject Spell()
