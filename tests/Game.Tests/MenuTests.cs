@@ -505,7 +505,7 @@ public class MenuTests
         Assert.Empty(Host.errors);
     }
 
-    // The menu scene, built in one fixed order so its assets get the same instance IDs in every run.
+    // The menu scene, built in one fixed order.
     private readonly CharakterData[] chars = new CharakterData[3];
     private readonly Equipment[] defaults = new Equipment[6];
     private readonly PlayerAblityUpgrade[] ups = new PlayerAblityUpgrade[3];
